@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BackgroundManager : MonoBehaviour
+{
+    public string[] backgroundNameList = { "Forest", "Desert", "Night" };
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GroundManager : MonoBehaviour
+{
+    public string[] groundNameList = { "Grass", "Sand", "Stone" };
+}

@@ -1,0 +1,7 @@
+public enum ShopTab
+{
+    Sword,
+    Knives,
+    Bottles,
+    IceCream
+}
