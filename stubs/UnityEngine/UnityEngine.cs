@@ -122,6 +122,10 @@ namespace UnityEngine
 
         public static void Destroy(Object o)
         {
+            if (!o)
+            {
+                return;
+            }
             if (o is GameObject gameObject)
             {
                 foreach (Transform child in gameObject.transform.children.ToArray())
