@@ -599,11 +599,11 @@ public class UIManager : MonoBehaviourHelper
     /// <summary>
     /// Each hit adds 20, so five hits reach 100 and trigger an interstitial. The label shows the
     /// hit count (sliderValue / 20), and the ring fills 0.2 per hit. Nothing is counted while ads
-    /// are removed or while a double timer runs.
+    /// are removed, while a double timer runs, or in the second before a full counter is cleared.
     /// </summary>
     public void UpdateInterstitialSlider()
     {
-        if (PlayerPrefs.GetInt(Constants.REMOVE_ADS, 0) == 1 || gameManager.everyThingDouble)
+        if (PlayerPrefs.GetInt(Constants.REMOVE_ADS, 0) == 1 || gameManager.everyThingDouble || sliderValue >= 100)
         {
             return;
         }
@@ -617,7 +617,7 @@ public class UIManager : MonoBehaviourHelper
             VoodooSauce.ShowInterstitial(gameManager.onInterstitialComplete);
             gameManager.canEverythingDouble = false;
             // The counter is only cleared 1 second after the ad call. Hits during that second
-            // still add to it.
+            // are not counted.
             StartCoroutine(resetSlider());
         }
     }

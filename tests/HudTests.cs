@@ -108,7 +108,11 @@ public class HudTests : SceneTest
 
         ui.UpdateInterstitialSlider();
         Assert.Equal("interstitial", VoodooSauce.adShowing);
-        Engine.Run(0.9);
+        VoodooSauce.CloseAd();
+        Engine.Run(0.5);
+        ui.UpdateInterstitialSlider();
+        Assert.Null(VoodooSauce.adShowing);
+        Engine.Run(0.4);
         Assert.Equal("5", ui.FalseCount.text);
         Engine.Run(0.2);
         Assert.Equal("0", ui.FalseCount.text);
