@@ -113,12 +113,9 @@ public class UIManager : MonoBehaviourHelper
     public void Start()
     {
 
-        int h = Screen.height;
-        int w = Screen.width;
-
         // Width over height in portrait, so tall screens give small values. For example, 1536x2048
         // gives 0.75 and 1125x2436 gives about 0.462.
-        float finalAspectRatio = (float)w/(float)h;    
+        float finalAspectRatio = (float)Screen.width / Screen.height;
 
         // The band 0.74 to 0.76 takes the 3:4 tablet layout and 0.45 to 0.47 takes the tall phone
         // layout. Any other ratio keeps the scene's default layout with both flags cleared.
@@ -289,8 +286,7 @@ public class UIManager : MonoBehaviourHelper
         {
             if (gameManager.skinsManager.isSkinSelected(i))
             {
-                DateTime currentDate = System.DateTime.Now;
-                PlayerPrefs.SetString(Constants.QUIT_TIME + "_" + gameManager.skinsManager.skinsNameList[i], currentDate.ToString());
+                PlayerPrefs.SetString(Constants.QUIT_TIME + "_" + gameManager.skinsManager.skinsNameList[i], System.DateTime.Now.ToString());
             }
         }
 
@@ -408,8 +404,7 @@ public class UIManager : MonoBehaviourHelper
     /// </summary>
     public void setMoneyHUD(double money)
     {
-        string moneyConverted = CommonMethods.getFormattedMainAmount(money);
-        MoneyText.text = "$ " + moneyConverted;
+        MoneyText.text = "$ " + CommonMethods.getFormattedMainAmount(money);
         setActualMoney(money);
 
         if (money >= 25)
@@ -637,8 +632,7 @@ public class UIManager : MonoBehaviourHelper
     public void ButtonPressVisibleInvisibleSword()
     {
         gameManager.isAutoFlipVisible = !gameManager.isAutoFlipVisible;
-        AutoFlipScript[] properties = FindObjectsOfType<AutoFlipScript>();
-        foreach (AutoFlipScript child in properties)
+        foreach (AutoFlipScript child in FindObjectsOfType<AutoFlipScript>())
         {
             SpriteRenderer[] sr = child.gameObject.GetComponentsInChildren<SpriteRenderer>();
             for (int i = 0; i < sr.Length; i++)
