@@ -523,11 +523,11 @@ public class UIManager : MonoBehaviourHelper
     /// Pass true for the doubled payout after a rewarded video. Pass false for the plain amount,
     /// which shows an interstitial unless ads were removed.
     /// </summary>
-    public void CollectOfflineEarning(bool value)
+    public void CollectOfflineEarning(bool doubled)
     {
         gameManager.canEverythingDouble = false;
 
-        if (value)
+        if (doubled)
         {             
             gameManager.Money += totalOfflineEarning * 2;
         }
@@ -632,18 +632,18 @@ public class UIManager : MonoBehaviourHelper
     public void ButtonPressVisibleInvisibleSword()
     {
         gameManager.isAutoFlipVisible = !gameManager.isAutoFlipVisible;
-        foreach (AutoFlipScript child in FindObjectsOfType<AutoFlipScript>())
+        foreach (AutoFlipScript autoFlipSword in FindObjectsOfType<AutoFlipScript>())
         {
-            SpriteRenderer[] sr = child.gameObject.GetComponentsInChildren<SpriteRenderer>();
-            for (int i = 0; i < sr.Length; i++)
+            SpriteRenderer[] spriteRenderers = autoFlipSword.gameObject.GetComponentsInChildren<SpriteRenderer>();
+            for (int i = 0; i < spriteRenderers.Length; i++)
             {
-                sr[i].enabled = gameManager.isAutoFlipVisible;
+                spriteRenderers[i].enabled = gameManager.isAutoFlipVisible;
             }
 
-            for (int i = 0; i < child.transform.childCount; i++)
+            for (int i = 0; i < autoFlipSword.transform.childCount; i++)
             {
-                if (child.transform.GetChild(i).name.Contains("Trail"))
-                    child.transform.GetChild(i).gameObject.GetComponent<TrailRenderer>().enabled = gameManager.isAutoFlipVisible;
+                if (autoFlipSword.transform.GetChild(i).name.Contains("Trail"))
+                    autoFlipSword.transform.GetChild(i).gameObject.GetComponent<TrailRenderer>().enabled = gameManager.isAutoFlipVisible;
             }
         }
     }
@@ -661,16 +661,16 @@ public class UIManager : MonoBehaviourHelper
         RV2X.interactable = false;
         gameManager.everyThingDouble = true;
         if(seconds == 30)
-        StartCoroutine(timer60Sec(seconds));
+        StartCoroutine(timer30Sec(seconds));
         else if (seconds == 120)
-            StartCoroutine(timer600Sec(seconds));
+            StartCoroutine(timer120Sec(seconds));
     }
 
     /// <summary>
     /// Counts down from seconds - 1 to 0, one step per second, so it lasts about `seconds` in
     /// total. The button titles stay hidden while it runs.
     /// </summary>
-    IEnumerator timer60Sec(int seconds)
+    IEnumerator timer30Sec(int seconds)
     {
         timerText.text = "30";
         titleButton60Sec.enabled = false;
@@ -689,7 +689,7 @@ public class UIManager : MonoBehaviourHelper
         falseCountImage.color = failRedColor;
     }
 
-    IEnumerator timer600Sec(int seconds)
+    IEnumerator timer120Sec(int seconds)
     {
         timerText10Min.text = "120";
         titleButton10Min.enabled = false;
@@ -743,12 +743,12 @@ public class UIManager : MonoBehaviourHelper
 
         waitPerScore = waitTime / (float)offlineEarning;
         int loopCount = (int)(waitTime / 0.1f);
-        float scoreUpdatePerSec = (float)offlineEarning / loopCount;
+        float scoreUpdatePerStep = (float)offlineEarning / loopCount;
 
         float amount = 0;
         for (int i = 1; i <= loopCount; i++)
         {
-            amount += scoreUpdatePerSec;
+            amount += scoreUpdatePerStep;
             yield return new WaitForSeconds(0.1f);
             EarnedMoneyWhileAway.text = "$" + CommonMethods.getFormattedMainAmount(amount);
         }  
@@ -1119,13 +1119,13 @@ public class UIManager : MonoBehaviourHelper
     {
         gameManager.Money += (gameManager.swordFlipReward + (gameManager.shopManager.RewardIncrement[gameManager.swordNumber] * (PlayerPrefs.GetInt(gameManager.shopManager.SwordNameArray[gameManager.swordNumber] + Constants.SWORD_LEVEL, 1) - 1))) * number * (CommonMethods.GetPermanentMultiplier());
         MiniGameBonus.text = "+" + CommonMethods.getFormattedAmount((gameManager.swordFlipReward + (gameManager.shopManager.RewardIncrement[gameManager.swordNumber] * (PlayerPrefs.GetInt(gameManager.shopManager.SwordNameArray[gameManager.swordNumber] + Constants.SWORD_LEVEL, 1) - 1))) * number * (CommonMethods.GetPermanentMultiplier()));
-        StartCoroutine(ResetActualMoneyColor());
+        StartCoroutine(ClearMiniGameBonus());
     }
 
     /// <summary>
     /// After 2 seconds, clears the bonus label and refreshes the HUD with the new total.
     /// </summary>
-    IEnumerator ResetActualMoneyColor()
+    IEnumerator ClearMiniGameBonus()
     {
         yield return new WaitForSeconds(2);
         MiniGameBonus.text = string.Empty;
@@ -1160,12 +1160,12 @@ public class UIManager : MonoBehaviourHelper
 
         waitPerScore = waitTime / (float)totalTimeWarpEarning;
         int loopCount = (int)(waitTime / 0.1f);
-        float scoreUpdatePerSec = (float)totalTimeWarpEarning / loopCount;
+        float scoreUpdatePerStep = (float)totalTimeWarpEarning / loopCount;
 
         float amount = 0;
         for (int i = 1; i <= loopCount; i++)
         {
-            amount += scoreUpdatePerSec;
+            amount += scoreUpdatePerStep;
             yield return new WaitForSeconds(0.1f);
             EarnedTimeWarpMoneyWhileAway.text = "$" + CommonMethods.getFormattedMainAmount(amount);
         }
